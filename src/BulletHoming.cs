@@ -40,7 +40,7 @@ public class BulletHoming : Bullet
                     // and that rigidbody is not dead
                     && !col.attachedRigidbody.GetComponent<Hero>().isDead
                     // and that rigidbody is not stunned
-                    && !col.attachedRigidbody.GetComponent<BaseUnit>().statusChk.HasStatus(StatusEffect.Stun))
+                    && !col.attachedRigidbody.GetComponent<BaseUnit>().statusChk.HasStatus(StatusEffect.Stunned))
                 {
                     // then save this rigidbody as new potential closest
                     minDist = Vector2.Distance(col.attachedRigidbody.transform.position, transform.position);

@@ -89,7 +89,7 @@ public override void Start () {
         foreach (Collider2D col in nearbyObjs)
         {
             if (col.GetComponentInParent<BaseUnit>() != null
-                && col.GetComponentInParent<BaseUnit>().affinity == BaseUnit.Affinity.Friendly 
+                && col.GetComponentInParent<BaseUnit>().affinity == Affinity.Friendly 
                 && Vector2.Distance(col.transform.position, this.transform.position) < closestDistance)
             {
                 // Target is the collider's own object, which may be a child of the unit.

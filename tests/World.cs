@@ -1,0 +1,69 @@
+using UnityEngine;
+using Xunit;
+
+// The scene is one per process, as in the engine, so tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Builds units in a fresh scene and steps it at 60 frames a second, as the engine would.
+/// </summary>
+public abstract class World
+{
+    protected const float Frame = 1f / 60;
+
+    protected World()
+    {
+        Scene.Clear();
+    }
+
+    protected static void Run(float seconds)
+    {
+        for (float t = Frame / 2; t < seconds; t += Frame)
+        {
+            Scene.Step(Frame);
+        }
+    }
+
+    protected static GameObject Obj(string name, Vector2 position, Transform parent = null)
+    {
+        GameObject obj = new GameObject(name);
+        obj.transform.parent = parent;
+        obj.transform.position = position;
+        return obj;
+    }
+
+    /// <summary>A unit with the components its scripts look up, weightless, 10 hp and 10 energy.</summary>
+    protected static T Unit<T>(Affinity affinity, Vector2 position) where T : BaseUnit
+    {
+        GameObject obj = Obj(typeof(T).Name, position);
+        obj.AddComponent<Rigidbody2D>().gravityScale = 0;
+        obj.AddComponent<CircleCollider2D>();
+        obj.AddComponent<Animator>();
+        obj.AddComponent<AudioSource>();
+        obj.AddComponent<StatusChecker>();
+        obj.AddComponent<EffectDisplayer>();
+        T unit = obj.AddComponent<T>();
+        unit.affinity = affinity;
+        unit.maxHp = 10;
+        unit.spawnInvulnerability = 0;
+        return unit;
+    }
+
+    /// <summary>An ability on a child of the unit, named in a hero's list.</summary>
+    protected static T Skill<T>(BaseUnit unit, string name) where T : Ability
+    {
+        T ability = Obj(name, unit.transform.position, unit.transform).AddComponent<T>();
+        if (unit is Hero hero)
+        {
+            hero.abilities.Add(new NamedAbility { abilityName = name, ability = ability });
+        }
+        return ability;
+    }
+
+    protected static T Condition<T>(Ability ability) where T : Condition
+    {
+        T condition = ability.gameObject.AddComponent<T>();
+        ability.activationConditions.Add(condition);
+        return condition;
+    }
+}
