@@ -125,11 +125,11 @@ public override void Start () {
     {
         if (GetAbility(mainAttackName) != null)
         {
-            GetAbility(mainAttackName).CancelInvoke("DelayedActivation");
+            GetAbility(mainAttackName).CancelInvoke("DelayedExecution");
         }
         if (GetAbility(subAttackName) != null)
         {
-            GetAbility(subAttackName).CancelInvoke("DelayedActivation");
+            GetAbility(subAttackName).CancelInvoke("DelayedExecution");
         }
         if (anim != null)
         {
@@ -147,11 +147,11 @@ public override void Start () {
         {
             if (GetAbility(mainAttackName) != null)
             {
-                GetAbility(mainAttackName).CancelInvoke("DelayedActivation");
+                GetAbility(mainAttackName).CancelInvoke("DelayedExecution");
             }
             if (GetAbility(subAttackName) != null)
             {
-                GetAbility(subAttackName).CancelInvoke("DelayedActivation");
+                GetAbility(subAttackName).CancelInvoke("DelayedExecution");
             }
             if (anim != null)
             {
@@ -167,11 +167,11 @@ public override void Start () {
     {
         if (GetAbility(mainAttackName) != null)
         {
-            GetAbility(mainAttackName).CancelInvoke("DelayedActivation");
+            GetAbility(mainAttackName).CancelInvoke("DelayedExecution");
         }
         if (GetAbility(subAttackName) != null)
         {
-            GetAbility(subAttackName).CancelInvoke("DelayedActivation");
+            GetAbility(subAttackName).CancelInvoke("DelayedExecution");
         }
     }
 

@@ -1,3 +1,4 @@
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
@@ -65,5 +66,32 @@ public abstract class World
         T condition = ability.gameObject.AddComponent<T>();
         ability.activationConditions.Add(condition);
         return condition;
+    }
+
+    /// <summary>A status as the inspector would hold it; the class has only a copy constructor.</summary>
+    protected static StatusInfo Status(StatusEffect effect, float time)
+    {
+        StatusInfo info = (StatusInfo)RuntimeHelpers.GetUninitializedObject(typeof(StatusInfo));
+        info.effect = effect;
+        info.timeLeft = time;
+        return info;
+    }
+
+    /// <summary>A villain with its ground probe and a melee attack named "hit" that winds up for 0.5 s.</summary>
+    protected static Villain Villain(Vector2 position, out AttackHit attack)
+    {
+        Villain villain = Unit<Villain>(Affinity.Enemy, position);
+        villain.groundPos = Obj("feet", position, villain.transform).transform;
+        villain.mainAttackName = "hit";
+        villain.mainRange = 1.5f;
+        attack = Skill<AttackHit>(villain, "hit");
+        attack.damage = 3;
+        attack.activationDelay = 0.5f;
+        CircleCollider2D box = attack.gameObject.AddComponent<CircleCollider2D>();
+        box.isTrigger = true;
+        box.radius = 1.5f;
+        box.enabled = false;
+        Condition<ConditionCd>(attack).cooldown = 3;
+        return villain;
     }
 }
