@@ -68,6 +68,27 @@ public abstract class World
         return condition;
     }
 
+    /// <summary>A dodge whose status is a short invulnerability, with a cooldown when one is given.</summary>
+    protected static MoveDodging Dodge(Hero hero, string name, float cooldown = 0)
+    {
+        MoveDodging dodge = Skill<MoveDodging>(hero, name);
+        dodge.effect.effect = StatusEffect.Invulnerable;
+        if (cooldown > 0)
+        {
+            Condition<ConditionCd>(dodge).cooldown = cooldown;
+        }
+        return dodge;
+    }
+
+    /// <summary>Flat ground whose top is at y -0.5, on the "Environment" layer.</summary>
+    protected static GameObject Ground()
+    {
+        GameObject ground = Obj("ground", new Vector2(0, -1000.5f));
+        ground.layer = LayerMask.NameToLayer("Environment");
+        ground.AddComponent<CircleCollider2D>().radius = 1000;
+        return ground;
+    }
+
     /// <summary>A status as the inspector would hold it; the class has only a copy constructor.</summary>
     protected static StatusInfo Status(StatusEffect effect, float time)
     {
