@@ -68,6 +68,43 @@ public abstract class World
         return condition;
     }
 
+    /// <summary>An object marked as a template (prefab), with the components of the given types.</summary>
+    protected static GameObject Template(string name, params System.Type[] types)
+    {
+        GameObject template = Scene.Template(new GameObject(name));
+        foreach (System.Type type in types)
+        {
+            typeof(GameObject).GetMethod("AddComponent").MakeGenericMethod(type).Invoke(template, null);
+        }
+        return template;
+    }
+
+    /// <summary>A weightless bullet template of radius 0.2 that deals 3 damage.</summary>
+    protected static GameObject Bullet(int energyCost, Vector2 launchForce)
+    {
+        GameObject template = Template("bullet", typeof(ObjectDestroyer));
+        template.AddComponent<Rigidbody2D>().gravityScale = 0;
+        template.AddComponent<CircleCollider2D>().radius = 0.2f;
+        Bullet bullet = template.AddComponent<Bullet>();
+        bullet.damage.damage = 3;
+        bullet.energyCost = energyCost;
+        bullet.launchForce = launchForce;
+        return template;
+    }
+
+    /// <summary>A melee attack of the unit with a switched-off trigger hitbox of radius 1, this far ahead.</summary>
+    protected static T Melee<T>(BaseUnit unit, string name, float ahead, float damage) where T : AttackHit
+    {
+        T attack = Skill<T>(unit, name);
+        attack.transform.localPosition = new Vector2(ahead, 0);
+        attack.damage = damage;
+        CircleCollider2D box = attack.gameObject.AddComponent<CircleCollider2D>();
+        box.isTrigger = true;
+        box.radius = 1;
+        box.enabled = false;
+        return attack;
+    }
+
     /// <summary>A dodge whose status is a short invulnerability, with a cooldown when one is given.</summary>
     protected static MoveDodging Dodge(Hero hero, string name, float cooldown = 0)
     {
@@ -105,13 +142,9 @@ public abstract class World
         villain.groundPos = Obj("feet", position, villain.transform).transform;
         villain.mainAttackName = "hit";
         villain.mainRange = 1.5f;
-        attack = Skill<AttackHit>(villain, "hit");
-        attack.damage = 3;
+        attack = Melee<AttackHit>(villain, "hit", 0, 3);
         attack.activationDelay = 0.5f;
-        CircleCollider2D box = attack.gameObject.AddComponent<CircleCollider2D>();
-        box.isTrigger = true;
-        box.radius = 1.5f;
-        box.enabled = false;
+        attack.GetComponent<CircleCollider2D>().radius = 1.5f;
         Condition<ConditionCd>(attack).cooldown = 3;
         return villain;
     }
