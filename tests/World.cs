@@ -105,6 +105,17 @@ public abstract class World
         return attack;
     }
 
+    /// <summary>A message manager whose template floats up at 1 and fades at 10 a second.</summary>
+    protected static GameObject Messages()
+    {
+        GameObject message = Template("message", typeof(MessageRemover));
+        message.GetComponent<MessageRemover>().text = message.AddComponent<UnityEngine.UI.Text>();
+        message.GetComponent<MessageRemover>().moveUpRate = 1;
+        message.GetComponent<MessageRemover>().alphaRate = 10;
+        Obj("messages", Vector2.zero).AddComponent<MessageManager>().messageTemplate = message;
+        return message;
+    }
+
     /// <summary>A dodge whose status is a short invulnerability, with a cooldown when one is given.</summary>
     protected static MoveDodging Dodge(Hero hero, string name, float cooldown = 0)
     {
