@@ -71,7 +71,8 @@ public class AttackTests : World
         blast.attackRadius = blast.GetComponent<CircleCollider2D>();
         blast.attackRadius.radius = 2;
         blast.explosionForce = 4;
-        blast.useEffect = Template("wave", typeof(ShockWave));
+        blast.useEffect = Template("wave");
+        blast.useEffect.AddComponent<ShockWave>();
         blast.useEffect.transform.localScale = Vector3.zero;
         Run(Frame);
 

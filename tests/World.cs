@@ -68,21 +68,17 @@ public abstract class World
         return condition;
     }
 
-    /// <summary>An object marked as a template (prefab), with the components of the given types.</summary>
-    protected static GameObject Template(string name, params System.Type[] types)
+    /// <summary>An object marked as a template (prefab).</summary>
+    protected static GameObject Template(string name)
     {
-        GameObject template = Scene.Template(new GameObject(name));
-        foreach (System.Type type in types)
-        {
-            typeof(GameObject).GetMethod("AddComponent").MakeGenericMethod(type).Invoke(template, null);
-        }
-        return template;
+        return Scene.Template(new GameObject(name));
     }
 
     /// <summary>A weightless bullet template of radius 0.2 that deals 3 damage.</summary>
     protected static GameObject Bullet(int energyCost, Vector2 launchForce)
     {
-        GameObject template = Template("bullet", typeof(ObjectDestroyer));
+        GameObject template = Template("bullet");
+        template.AddComponent<ObjectDestroyer>();
         template.AddComponent<Rigidbody2D>().gravityScale = 0;
         template.AddComponent<CircleCollider2D>().radius = 0.2f;
         Bullet bullet = template.AddComponent<Bullet>();
@@ -108,10 +104,11 @@ public abstract class World
     /// <summary>A message manager whose template floats up at 1 and fades at 10 a second.</summary>
     protected static GameObject Messages()
     {
-        GameObject message = Template("message", typeof(MessageRemover));
-        message.GetComponent<MessageRemover>().text = message.AddComponent<UnityEngine.UI.Text>();
-        message.GetComponent<MessageRemover>().moveUpRate = 1;
-        message.GetComponent<MessageRemover>().alphaRate = 10;
+        GameObject message = Template("message");
+        MessageRemover remover = message.AddComponent<MessageRemover>();
+        remover.text = message.AddComponent<UnityEngine.UI.Text>();
+        remover.moveUpRate = 1;
+        remover.alphaRate = 10;
         Obj("messages", Vector2.zero).AddComponent<MessageManager>().messageTemplate = message;
         return message;
     }
