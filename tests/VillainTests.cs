@@ -30,6 +30,22 @@ public class VillainTests : World
     }
 
     [Fact]
+    public void VillainStopsSwingingOnceItsTargetIsDeadAndRemoved()
+    {
+        Hero hero = Unit<Hero>(Affinity.Friendly, Vector2.zero);
+        hero.maxHp = 1;
+        hero.deathDelay = 0;
+        Villain(new Vector2(1, 0), out AttackHit attack);
+        ConditionCd cooldown = attack.GetComponent<ConditionCd>();
+        cooldown.cooldown = 1;
+        Run(2.5f);
+
+        // The swing that killed the hero was the last: the cooldown has run out since.
+        Assert.True(hero == null);
+        Assert.Equal(0, cooldown.currentCd);
+    }
+
+    [Fact]
     public void VillainFloatsThenChasesTheNearestFriendFacingItsMotion()
     {
         Villain villain = Villain(Vector2.zero, out _);

@@ -13,8 +13,20 @@ namespace UnityEngine
 
         public virtual string name { get; set; }
 
+        /// <summary>Destroyed, or a component of a destroyed GameObject.</summary>
+        bool gone => destroyed || this is Component c && c.gameObject.destroyed;
+
         /// <summary>False for null and for destroyed objects.</summary>
-        public static implicit operator bool(Object obj) => !ReferenceEquals(obj, null) && !obj.destroyed;
+        public static implicit operator bool(Object obj) => obj is not null && !obj.gone;
+
+        /// <summary>As in Unity: a destroyed object equals null; otherwise references are compared.</summary>
+        public static bool operator ==(Object a, Object b)
+            => a is null || b is null ? (a is null || a.gone) && (b is null || b.gone) : ReferenceEquals(a, b);
+
+        public static bool operator !=(Object a, Object b) => !(a == b);
+
+        public override bool Equals(object other) => base.Equals(other);
+        public override int GetHashCode() => base.GetHashCode();
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
             => Scene.Copy(original, position, rotation, null);
@@ -72,7 +84,7 @@ namespace UnityEngine
         /// <summary>This object's T, else the nearest parent's.</summary>
         public T GetComponentInParent<T>()
         {
-            for (Transform t = transform; t != null; t = t.parent)
+            for (Transform t = transform; t is not null; t = t.parent)
             {
                 T found = t.gameObject.GetComponent<T>();
                 if (found != null) return found;
@@ -133,16 +145,16 @@ namespace UnityEngine
         public Vector3 localScale { get; set; } = new Vector3(1, 1, 1);
         public Quaternion rotation { get; set; }
 
-        Vector3 lossyScale => parentTransform == null ? localScale : Multiply(parentTransform.lossyScale, localScale);
+        Vector3 lossyScale => parentTransform is null ? localScale : Multiply(parentTransform.lossyScale, localScale);
 
         static Vector3 Multiply(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 
         public Vector3 position
         {
-            get => parentTransform == null ? localPosition : parentTransform.position + Multiply(localPosition, parentTransform.lossyScale);
+            get => parentTransform is null ? localPosition : parentTransform.position + Multiply(localPosition, parentTransform.lossyScale);
             set
             {
-                if (parentTransform == null) { localPosition = value; return; }
+                if (parentTransform is null) { localPosition = value; return; }
                 Vector3 offset = value - parentTransform.position, scale = parentTransform.lossyScale;
                 localPosition = new Vector3(offset.x / scale.x, offset.y / scale.y, offset.z / scale.z);
             }

@@ -118,7 +118,7 @@ namespace UnityEngine
         /// <summary>In the scene (no template above it), active with all its parents, and not destroyed.</summary>
         internal static bool Live(GameObject obj)
         {
-            for (Transform t = obj.transform; t != null; t = t.parent)
+            for (Transform t = obj.transform; t is not null; t = t.parent)
             {
                 if (t.gameObject.destroyed || !t.gameObject.activeSelf || t.gameObject.template) return false;
             }
@@ -343,7 +343,7 @@ namespace UnityEngine
                 {
                     Collider2D a = colliders[i], b = colliders[j];
                     Rigidbody2D bodyA = a.attachedRigidbody, bodyB = b.attachedRigidbody;
-                    if (!a.enabled || !b.enabled || !Live(a) || !Live(b) || bodyA != null && bodyA == bodyB
+                    if (!a.enabled || !b.enabled || !Live(a) || !Live(b) || bodyA is not null && ReferenceEquals(bodyA, bodyB)
                         || !Overlaps(a, b.transform.position, b.Radius)) continue;
                     (int, int) pair = a.id < b.id ? (a.id, b.id) : (b.id, a.id);
                     bool first = now.Add(pair) && !contacts.Contains(pair);
@@ -354,9 +354,9 @@ namespace UnityEngine
                         Tell(b, message, a);
                         continue;
                     }
-                    if (bodyA != null && bodyB == null) PushOut(bodyA, a, b);
-                    if (bodyB != null && bodyA == null) PushOut(bodyB, b, a);
-                    if (first && (bodyA != null || bodyB != null))
+                    if (bodyA is not null && bodyB is null) PushOut(bodyA, a, b);
+                    if (bodyB is not null && bodyA is null) PushOut(bodyB, b, a);
+                    if (first && (bodyA is not null || bodyB is not null))
                     {
                         Tell(a, "OnCollisionEnter2D", new Collision2D(b));
                         Tell(b, "OnCollisionEnter2D", new Collision2D(a));
@@ -381,7 +381,7 @@ namespace UnityEngine
         {
             List<Component> targets = new List<Component>(own.gameObject.components);
             Rigidbody2D body = own.attachedRigidbody;
-            if (body != null && body.gameObject != own.gameObject) targets.AddRange(body.gameObject.components);
+            if (body is not null && !ReferenceEquals(body.gameObject, own.gameObject)) targets.AddRange(body.gameObject.components);
             foreach (MonoBehaviour b in targets.OfType<MonoBehaviour>()) Send(b, message, other);
         }
     }
