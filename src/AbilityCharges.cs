@@ -15,7 +15,7 @@ public class AbilityCharges : Ability
         foreach (Ability ability in abilites)
         {
             // Forwards the children's damage events through this ability's own event.
-            ability.OnDamageDealt += OnDamageDealt;
+            ability.OnDamageDealt += (damage) => { if (OnDamageDealt != null) { OnDamageDealt(damage); } };
         }
     }
 

@@ -14,7 +14,7 @@ public class AbilityCombined : Ability
         base.Start();
         foreach (Ability ability in abilites)
         {
-            ability.OnDamageDealt += OnDamageDealt;
+            ability.OnDamageDealt += (damage) => { if (OnDamageDealt != null) { OnDamageDealt(damage); } };
         }
     }
 

@@ -15,7 +15,7 @@ public class AbilityCombo : Ability
         base.Start();
         foreach (Ability ability in abilites)
         {
-            ability.OnDamageDealt += OnDamageDealt;
+            ability.OnDamageDealt += (damage) => { if (OnDamageDealt != null) { OnDamageDealt(damage); } };
         }
     }
 

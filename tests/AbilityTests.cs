@@ -64,6 +64,14 @@ public class AbilityTests : World
             combo.abilites.Add(Dodge(hero, "step" + i, 1));
         }
         Run(Frame);
+        float relayed = 0;
+        charges.OnDamageDealt += (d) => relayed += d;
+        combined.OnDamageDealt += (d) => relayed += d;
+        combo.OnDamageDealt += (d) => relayed += d;
+        charges.abilites[0].OnDamageDealt(1);
+        combined.abilites[0].OnDamageDealt(2);
+        combo.abilites[0].OnDamageDealt(4);
+        Assert.Equal(7, relayed);
 
         Assert.True(charges.Activate());
         Assert.Equal((0, 1), (charges.abilites[0].UseAbility(), charges.abilites[1].UseAbility()));
