@@ -21,10 +21,10 @@ public class AttackHomingHit : AttackHit
         Collider2D[] targets = Physics2D.OverlapCircleAll(transform.position, trackingRadius);
         foreach(Collider2D possibleTarget in targets)
         {
-            // Each candidate must have a Rigidbody2D, a BaseUnit with the wanted affinity and a
-            // Hero component, whose isDead excludes it.
+            // Each candidate must have a Rigidbody2D and a BaseUnit with the wanted affinity; a
+            // Hero's isDead excludes it.
             if(possibleTarget.attachedRigidbody != null && Vector2.Distance(possibleTarget.attachedRigidbody.transform.position, transform.position) < minDist && possibleTarget.attachedRigidbody.GetComponent<BaseUnit>() != null && possibleTarget.attachedRigidbody.GetComponent<BaseUnit>().affinity == targetAffinity
-                && !possibleTarget.attachedRigidbody.GetComponent<Hero>().isDead)
+                && (possibleTarget.attachedRigidbody.GetComponent<Hero>() == null || !possibleTarget.attachedRigidbody.GetComponent<Hero>().isDead))
             {
                 minDist = Vector2.Distance(possibleTarget.attachedRigidbody.transform.position, transform.position);
                 target = possibleTarget.attachedRigidbody.GetComponent<BaseUnit>();
@@ -39,8 +39,11 @@ public class AttackHomingHit : AttackHit
         dmg.OnDealDamage += DamageDealt;
         isActive = true;
         // Only boostForce.x is used, as impulse size along the direction to the target. target
-        // stays null if nothing was in range at Start.
-        user.GetComponent<Rigidbody2D>().AddForce((target.transform.position - transform.position).normalized * boostForce.x, ForceMode2D.Impulse);
+        // stays null if nothing was in range at Start, and then the swing does not dash.
+        if (target != null)
+        {
+            user.GetComponent<Rigidbody2D>().AddForce((target.transform.position - transform.position).normalized * boostForce.x, ForceMode2D.Impulse);
+        }
         if (useEffect != null)
         {
             Instantiate(useEffect, transform.position, Quaternion.identity);

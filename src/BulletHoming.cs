@@ -38,7 +38,7 @@ public class BulletHoming : Bullet
                     // and that rigidbody is a BaseUnit with target affinity
                     && col.attachedRigidbody.GetComponent<BaseUnit>().affinity == targetAffinity
                     // and that rigidbody is not dead
-                    && !col.attachedRigidbody.GetComponent<Hero>().isDead
+                    && (col.attachedRigidbody.GetComponent<Hero>() == null || !col.attachedRigidbody.GetComponent<Hero>().isDead)
                     // and that rigidbody is not stunned
                     && !col.attachedRigidbody.GetComponent<BaseUnit>().statusChk.HasStatus(StatusEffect.Stunned))
                 {

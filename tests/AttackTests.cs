@@ -62,6 +62,23 @@ public class AttackTests : World
     }
 
     [Fact]
+    public void HomingSwingTargetsAPlainUnitAndSwingsInPlaceWithNoTarget()
+    {
+        Hero hero = Unit<Hero>(Affinity.Friendly, Vector2.zero);
+        BaseUnit plain = Unit<BaseUnit>(Affinity.Enemy, new Vector2(2, 0));
+        AttackHomingHit dash = Melee<AttackHomingHit>(hero, "dash", 0, 1);
+        (dash.targetAffinity, dash.trackingRadius) = (Affinity.Enemy, 10);
+        AttackHomingHit lost = Melee<AttackHomingHit>(hero, "lost", 0, 1);
+        (lost.targetAffinity, lost.trackingRadius) = (Affinity.Enemy, 1);
+        Run(Frame);
+
+        Assert.Same(plain, dash.target);
+        Assert.True(hero.UseAbility("lost"));
+        Run(1.1f);
+        Assert.False(lost.GetComponent<Collider2D>().enabled);
+    }
+
+    [Fact]
     public void RadialAttackPushesUnitsAwayAndGrowsItsShockWave()
     {
         Hero hero = Unit<Hero>(Affinity.Friendly, Vector2.zero);

@@ -71,6 +71,8 @@ public class BulletTests : World
     [Fact]
     public void HomingBulletAimsAtTheNearestLiveUnstunnedTargetAhead()
     {
+        // A unit that is not a hero, met first, is a live candidate too.
+        Unit<BaseUnit>(Affinity.Enemy, new Vector2(8, 0));
         Unit<Hero>(Affinity.Enemy, new Vector2(-1, 0));
         Unit<Hero>(Affinity.Enemy, new Vector2(1, 0)).isDead = true;
         Unit<Hero>(Affinity.Enemy, new Vector2(1, 1)).GetComponent<StatusChecker>().effects.Add(Status(StatusEffect.Stunned, 5));
