@@ -14,7 +14,7 @@ public class PowerUpCoinMag : PowerUp
     /// second.
     /// </summary>
     private void OnTriggerStay2D(Collider2D collision) {
-        if (isActive && collision.attachedRigidbody.GetComponent<Pickupable>() != null 
+        if (isActive && collision.attachedRigidbody != null && collision.attachedRigidbody.GetComponent<Pickupable>() != null 
             && collision.attachedRigidbody.GetComponent<Pickupable>().type == PickupType.Coin) {
             collision.attachedRigidbody.transform.position = Vector2.MoveTowards(collision.attachedRigidbody.transform.position,
                 transform.position, Time.deltaTime * moveAmp);

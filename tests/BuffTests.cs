@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -55,6 +56,7 @@ public class BuffTests : World
         coin.AddComponent<Rigidbody2D>().gravityScale = 0;
         coin.AddComponent<CircleCollider2D>().radius = 0.1f;
         coin.AddComponent<Pickupable>();
+        Obj("wall", new Vector2(0, -2)).AddComponent<CircleCollider2D>();
         Run(0.2f);
         hero.hp = 4;
         Assert.Equal(2, coin.transform.position.x);
@@ -62,7 +64,12 @@ public class BuffTests : World
         Assert.True(heal.Activate() && boost.Activate() && shield.Activate() && magnet.Activate());
         Assert.True(heal.powerEffect.activeSelf);
         Assert.Equal((7, 20, 20), (hero.hp, hero.maxSpeed, hero.moveSpeed.x));
+        TextWriter console = System.Console.Out;
+        StringWriter log = new StringWriter();
+        System.Console.SetOut(log);
         Run(0.6f);
+        System.Console.SetOut(console);
+        Assert.DoesNotContain("Exception", log.ToString());
         Assert.False(heal.powerEffect.activeSelf || boost.ultraCollider.activeSelf);
         Assert.Equal((5, 4), (hero.maxSpeed, hero.moveSpeed.x));
         Assert.True(hero.transform.position.y > 0 && hero.isInvulnerable);
