@@ -37,6 +37,8 @@ public class BaseUnit : MonoBehaviour {
     public SimpleEvent OnDeath;
     public NumberEvent OnTakeDamage;
 
+    private IEnumerator flash;
+
     public virtual void Awake() {
         statusChk = GetComponent<StatusChecker>();
         soundPlayer = GetComponent<AudioSource>();
@@ -80,11 +82,12 @@ public class BaseUnit : MonoBehaviour {
         if (hurtSounds.Count > 0 && soundPlayer != null) {
             soundPlayer.PlayOneShot(hurtSounds[Random.Range(0, hurtSounds.Count)]);
         }
-        if (flashOnDamage) {
-            StopCoroutine(DamageFlash());
+        if (flashOnDamage && flash != null) {
+            StopCoroutine(flash);
         }
         if (flashOnDamage) {
-            StartCoroutine(DamageFlash());
+            flash = DamageFlash();
+            StartCoroutine(flash);
         }
         hp -= damage;
         if (hp <= 0) {

@@ -49,7 +49,8 @@ public class StatusChecker : MonoBehaviour
     }
 
     public void RemoveStatus(StatusInfo stat) {
-        if (stat.effect == StatusEffect.Stunned) {
+        // A stun that is still running keeps the unit stunned.
+        if (stat.effect == StatusEffect.Stunned && !effects.Exists((t) => { return t.effect == StatusEffect.Stunned && !t.isExpired; })) {
             GetComponentInParent<Animator>().speed = 1;
             GetComponentInParent<EffectDisplayer>().DeactivateEffect("stun");
         }
