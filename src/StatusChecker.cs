@@ -69,7 +69,9 @@ public class StatusChecker : MonoBehaviour
             GetComponentInParent<Rigidbody2D>().velocity = Vector2.zero;
             GetComponentInParent<Animator>().speed = 0;
             GetComponentInParent<EffectDisplayer>().ActivateEffect("stun");
-            GetComponentInParent<Villain>().HeavyInterrupt();
+            if (GetComponentInParent<Villain>() != null) {
+                GetComponentInParent<Villain>().HeavyInterrupt();
+            }
         }
     }
 

@@ -133,6 +133,7 @@ public class UnitTests : World
     public void StunBlocksActingUntilItExpiresAndImmunitiesDropStatuses()
     {
         Villain villain = Villain(Vector2.zero, out _);
+        Hero hero = Unit<Hero>(Affinity.Friendly, new Vector2(5, 0));
         Run(Frame);
         GameObject stars = Obj("stars", Vector2.zero, villain.transform);
         stars.SetActive(false);
@@ -143,7 +144,8 @@ public class UnitTests : World
 
         villain.statusChk.AddStatus(stun);
         villain.statusChk.AddStatus(Status(StatusEffect.Invulnerable, 1));
-        Assert.False(villain.statusChk.CanUse(AbilityType.Attack) || villain.statusChk.CanMove());
+        hero.statusChk.AddStatus(stun);
+        Assert.False(villain.statusChk.CanUse(AbilityType.Attack) || villain.statusChk.CanMove() || hero.statusChk.CanMove());
         Assert.True(stars.activeSelf && villain.anim.speed == 0 && villain.body.velocity.x == 0);
         Assert.False(villain.statusChk.HasStatus(StatusEffect.Invulnerable));
         Run(0.4f);
