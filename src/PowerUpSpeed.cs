@@ -15,7 +15,7 @@ public class PowerUpSpeed : PowerUp
     /// These hold the hero's maxSpeed and moveSpeed.x from before the boost, and Deactivate writes
     /// them back.
     /// </summary>
-    private float temp, temp2;
+    private float previousMaxSpeed, previousMoveSpeedX;
 
 
     // Start is called before the first frame update
@@ -28,8 +28,8 @@ public class PowerUpSpeed : PowerUp
     public override void Deactivate() {
         base.Deactivate();
         ultraCollider.SetActive(false);
-        user.GetComponent<Hero>().maxSpeed = temp;
-        user.GetComponent<Hero>().moveSpeed.x = temp2;
+        user.GetComponent<Hero>().maxSpeed = previousMaxSpeed;
+        user.GetComponent<Hero>().moveSpeed.x = previousMoveSpeedX;
     }
 
     public override void Update() {
@@ -47,8 +47,8 @@ public class PowerUpSpeed : PowerUp
 
     public override bool ExecuteAbility() {
         ultraCollider.SetActive(true);
-        temp = user.GetComponent<Hero>().maxSpeed;
-        temp2 = user.GetComponent<Hero>().moveSpeed.x;
+        previousMaxSpeed = user.GetComponent<Hero>().maxSpeed;
+        previousMoveSpeedX = user.GetComponent<Hero>().moveSpeed.x;
         // Both values are set to a fixed 20, whatever the previous speed was.
         user.GetComponent<Hero>().maxSpeed = 20;
        
