@@ -79,32 +79,27 @@ public override void Start () {
 
     public bool PrimaryAttack()
     {
-        bool rs = UseAbility(mainAttackName);
-        return rs;
+        return UseAbility(mainAttackName);
     }
 
     public bool SecondaryAttack()
     {
-        bool rs = UseAbility(subAttackName);
-        return rs;
+        return UseAbility(subAttackName);
     }
 
     public bool SpecialAttack()
     {
-        bool rs = UseAbility(specialAttackName);
-        return rs;
+        return UseAbility(specialAttackName);
     }
 
     public bool JumpAbility()
     {
-        bool rs = UseAbility(moveSkillName);
-        return rs;
+        return UseAbility(moveSkillName);
     }
 
     public bool MovementAbility()
     {
-        bool rs = UseAbility(move2SkillName);
-        return rs;
+        return UseAbility(move2SkillName);
     }
 
     public override void DelayedDeath()
