@@ -55,7 +55,7 @@ public override void Start () {
         // then main range, then chasing.
         if (target != null)
         {
-            if (isRunning) { Move(new Vector2(1, 1)); }
+            if (isRunning) { Move(Vector2.one); }
             else if (Vector2.Distance(target.transform.position, transform.position) < subRange)
             {
                 // SubAttack returns false when the ability is missing or refused, which lets the
